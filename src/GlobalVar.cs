@@ -31,3 +31,12 @@ public class GlobalVar : Singleton<GlobalVar>
 	/// </summary>
 	public int timesShowAds = 3;
 }
+
+public enum GenerateMode {
+	Word,
+	Picture
+}
+
+public enum GameMode {
+	Level
+}
