@@ -1,0 +1,6 @@
+public static class ComponentsScene
+{
+	public static void Run()
+	{
+	}
+}
