@@ -66,6 +66,7 @@ public class Block : MonoBehaviour
 
 	public void UpdateTexture()
 	{
+		sr.sprite = GameManager.Instance.sprites[sprite_id - 1];
 	}
 
 	public enum Type {

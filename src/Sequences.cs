@@ -7,8 +7,8 @@ public class Sequences : MonoBehaviour
     private void Start()
     {
      	Sequence mySeq = DOTween.Sequence();
-     	// Duration is read while only the first Append exists, so the X move spans 1 second, not
-     	// the full 2-second sequence.
+     	// Duration is read after both Appends, as the chain before Insert runs first, so the X
+     	// move spans the full 2-second sequence.
      	mySeq.Append(target.DOMoveY(2, 1))
      	.Join(target.DORotate(new Vector3(0, 135, 0), 1))
      	.Append(target.DOScaleY(0.2f, 1))

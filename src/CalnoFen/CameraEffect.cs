@@ -72,8 +72,6 @@ namespace CalnoFen
             // effect fall back to a plain blit.
             effect.curShader = Shader.Find("Pure/GrayEffect");
             effect.grayScaleAmount = from;
-            // GrayTo has an empty body, so the amount stays at the from value and the time and to
-            // arguments have no effect.
             effect.GrayTo(time, to);
         }
 

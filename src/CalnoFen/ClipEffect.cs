@@ -60,10 +60,9 @@ namespace CalnoFen
             // from 1 to 0.9.
             float final_top = 1 - height;
 
-            // The ease parameter is never applied, so this tween always uses the DOTween default
-            // ease.
             Tween tween = DOTween.To(() => { return _top; }, x => { _top = x; }, final_top, time);
             tween.SetAutoKill();
+            tween.SetEase(ease);
 
             if(callback != null)
             {

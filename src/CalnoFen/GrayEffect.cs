@@ -38,6 +38,7 @@ namespace CalnoFen
 
         public void GrayTo(float time, float final_vaule)
         {
+            DOTween.To(() => grayScaleAmount, x => grayScaleAmount = x, final_vaule, time).SetEase(Ease.Linear);
         }
 
         /// <summary>
