@@ -125,10 +125,7 @@ namespace UnityEngine
 			set => localPosition = parent == null ? value : value - parent.position;
 		}
 
-		public Transform parent {
-			get => parentTransform;
-			set => SetParent(value);
-		}
+		public Transform parent => parentTransform;
 
 		public void SetParent(Transform p)
 		{
