@@ -106,14 +106,12 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		Dictionary<string, object> values = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public void SetFloat(string name, float value) => values[name] = value;
 		public void SetInt(string name, int value) => values[name] = value;
 		public void SetTexture(string name, Texture value) => values[name] = value;
 		public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0;
-		public int GetInt(string name) => values.TryGetValue(name, out object v) ? (int)v : 0;
 		public Texture GetTexture(string name) => values.TryGetValue(name, out object v) ? (Texture)v : null;
 	}
 
@@ -155,9 +153,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float pitch = 1;
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
+		// Plays no sound.
+		public void Play() { }
+		public void Stop() { }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
