@@ -104,11 +104,11 @@ public class GameManager : BaseGameManager
 	public int CombotScore {
 		get {
 			int score = 1;
-			int[] scroes = new int[] {1, 2, 3, 4 ,5 ,6};
+			int[] scores = new int[] {1, 2, 3, 4 ,5 ,6};
 			int[] keys = new int[] {0, 4, 10, 25, 40, 60};
 			for (int i = keys.Length - 1; i >= 0; i--) {
 				if (CombotTimes >= keys[i]) {
-					score = scroes[i];
+					score = scores[i];
 					break;
 				}
 			}

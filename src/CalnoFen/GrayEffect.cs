@@ -36,9 +36,9 @@ namespace CalnoFen
             grayScaleAmount = Mathf.Clamp(grayScaleAmount, 0f, 1f);
         }
 
-        public void GrayTo(float time, float final_vaule)
+        public void GrayTo(float time, float final_value)
         {
-            DOTween.To(() => grayScaleAmount, x => grayScaleAmount = x, final_vaule, time).SetEase(Ease.Linear);
+            DOTween.To(() => grayScaleAmount, x => grayScaleAmount = x, final_value, time).SetEase(Ease.Linear);
         }
 
         /// <summary>
