@@ -31,7 +31,7 @@ public class GameManager : BaseGameManager
 
 	bool canAddTime;
 	[Range(0f, 10f)]
-	public float maxTime = 5f;
+	public float maxTime = ORIGIN_MAXTIME;
 	const float ORIGIN_MAXTIME = 5f;
 	protected float timer;
 	protected bool isTimeUp;
@@ -155,8 +155,6 @@ public class GameManager : BaseGameManager
 
 		StartCoroutine("OnGameStart");
 		AnalyticsManager.GetInstance().SetUserID(GameData.GetInstance().GetUserId());
-
-		AppInfo info = Resources.Load<AppInfo>("AppInfo");
 	}
 
 	protected override void OnHome()
@@ -426,9 +424,6 @@ public class GameManager : BaseGameManager
 						return ;
 					}
 					Block block = target.target;
-					int sprite_id = block.sprite_id;
-
-					Vector3 pos = block.transform.position;
 
 					PlayClickParticle(block);
 					// Points scale with the streak before it is incremented by AddPitchVol.
@@ -485,7 +480,6 @@ public class GameManager : BaseGameManager
 						return ;
 					}
 					Block block = target.target;
-					int sprite_id = block.sprite_id;
 
 					PlayClickParticle(block);
 					ScoreManager.Instance.NowScore+= 1;
@@ -520,9 +514,6 @@ public class GameManager : BaseGameManager
 					return ;
 				}
 				Block block = target.target;
-				int sprite_id = block.sprite_id;
-
-				Vector3 pos = block.transform.position;
 
 				PlayClickParticle(block);
 

@@ -3,7 +3,7 @@ using CalnoFen;
 
 public class GlobalVar : Singleton<GlobalVar>
 {
-	public new bool IsChina {
+	public bool IsChina {
 		get {
 			// The asset is loaded on every access; a missing AppInfo resource would throw here.
 			AppInfo info = Resources.Load<AppInfo>("AppInfo");
